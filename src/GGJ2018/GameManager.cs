@@ -144,8 +144,10 @@ namespace GGJ2018 {
                 overlayUI.ShowEndGamePanel(winnerId);
 
                 // Calling the dance of the winner
-                PlayerAnimationComponent[] pacs = GameObject.FindObjectsOfType<PlayerAnimationComponent>();
-                pacs[0].HandleWin();
+                for (int i = 0; i < pmcs.Length; i++) {
+                    if (!pmcs[i].IsDead && pmcs[i].PlayerId == winnerId)
+                        pmcs[i].GetComponent<PlayerAnimationComponent>().HandleWin();
+                }
 
                 PlaySound(endGameAudioClip);
 

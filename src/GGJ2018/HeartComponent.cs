@@ -18,6 +18,7 @@ namespace GGJ2018 {
 
         private void EvokeDemon(PlayerMainComponent pmc) {
             MultipleTargetCamera mtc = GameObject.FindObjectOfType<MultipleTargetCamera>();
+            mtc.RemovePlayer(pmc.gameObject.transform);
 
             // Destroy waits until the end of the frame, so InitPlayerMainComponent can still read
             // pmc.

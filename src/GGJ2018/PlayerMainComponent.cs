@@ -192,7 +192,7 @@ namespace GGJ2018
         {
             if (levelSettings[level] != null)
             {
-                health = levelSettings[initialLevel].InitialHealth;
+                health = levelSettings[level].InitialHealth;
                 isDead = false;
             }
             else

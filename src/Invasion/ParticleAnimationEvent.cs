@@ -5,7 +5,7 @@ namespace Invasion {
         
         [Header("Particles Parenting")]
         [SerializeField] private ParentingOptions parentingType;
-        private GameObject particlesParent;
+        [SerializeField] private GameObject particlesParent;
 
         [Header("Particle Shooting Points")]
         [SerializeField] private Transform[] points;
