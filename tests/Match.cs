@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GGJ2018;
 using Rewired;
@@ -41,6 +42,24 @@ static class Match {
     /// </summary>
     public static PlayerMainComponent Player(int id) {
         return Object.FindObjectsOfType<PlayerMainComponent>().Last(p => p.PlayerId == id && !p.IsDead);
+    }
+
+    /// <summary>
+    /// Levels the player to the altar's DemonLevel and walks it into the altar.
+    /// </summary>
+    public static PlayerMainComponent MakeDemon(int id) {
+        Player(id).LevelUp(2);
+        Player(id).transform.position = GameObject.Find("Altar").transform.position;
+        Engine.Frame();
+        return Player(id);
+    }
+
+    public static string Animation(PlayerMainComponent player) {
+        return player.GetComponentInChildren<Animator>().lastTriggerOrState;
+    }
+
+    public static List<Transform> CameraTargets {
+        get { return Object.FindObjectOfType<MultipleTargetCamera>().targets; }
     }
 
     public static int Count(string name) {
