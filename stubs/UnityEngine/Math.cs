@@ -193,8 +193,11 @@ namespace UnityEngine {
         }
     }
 
+    /// <summary>
+    /// Seeded, so that a run of the example repeats.
+    /// </summary>
     public static class Random {
-        private static readonly System.Random generator = new System.Random();
+        private static readonly System.Random generator = new System.Random(2018);
 
         /// <summary>
         /// The maximum is excluded.
