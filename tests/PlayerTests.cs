@@ -76,13 +76,21 @@ public class PlayerTests {
         Assert.Equal(4, attacker.Level);
     }
 
-    [Fact]
-    public void ReleasingAChargedShotFiresABigBulletThatStopsAtItsTarget() {
+    /// <summary>
+    /// Player 3 aims right, at Player 4, and charges a shot for 0.5 s.
+    /// </summary>
+    private static Player ChargeAShot() {
         Match.Start();
         Player pad = ReInput.players.GetPlayer(2);
         pad.SetAxis("RightStickHorizontal", 1f);
         pad.Press("RangeAttack");
         Engine.Run(0.5f);
+        return pad;
+    }
+
+    [Fact]
+    public void ReleasingAChargedShotFiresABigBulletThatStopsAtItsTarget() {
+        Player pad = ChargeAShot();
         Assert.Equal(1f, Match.Player(2).GetComponentInChildren<Image>().fillAmount);
         Assert.Equal(0, Match.Count("Bullet(Clone)"));
 
@@ -98,11 +106,7 @@ public class PlayerTests {
 
     [Fact]
     public void LosingTheAimWhileChargingFiresAtOnce() {
-        Match.Start();
-        Player pad = ReInput.players.GetPlayer(2);
-        pad.SetAxis("RightStickHorizontal", 1f);
-        pad.Press("RangeAttack");
-        Engine.Run(0.5f);
+        Player pad = ChargeAShot();
         pad.SetAxis("RightStickHorizontal", 0f);
         Engine.Frame();
         Assert.Equal("RangeAttack", Match.Animation(Match.Player(2)));

@@ -103,10 +103,6 @@ namespace UnityEngine {
             bools[name] = value;
         }
 
-        public bool GetBool(string name) {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
-
         public void SetTrigger(string name) {
             lastTriggerOrState = name;
             foreach (ClipEvent clipEvent in clipEvents) {
