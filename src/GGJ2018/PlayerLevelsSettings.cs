@@ -5,9 +5,9 @@ namespace GGJ2018 {
     public class PlayerLevelsSettings : ScriptableObject {
         [SerializeField] private LevelSetting[] levelSettings;
         /// <summary>
-        /// Entries must be sorted by ascending LevelId, and i must lie between the first and last
-        /// LevelId. An exact match is returned as stored, and other levels are interpolated between
-        /// their neighbours.
+        /// Entries must be sorted by ascending LevelId. An exact match is returned as stored, other
+        /// levels between the first and last LevelId are interpolated between their neighbours, and
+        /// a level outside them has no setting: null.
         /// </summary>
         public LevelSetting this[int i] {
             get {
@@ -22,6 +22,9 @@ namespace GGJ2018 {
                         break;
                     }
                 }
+
+                if (upperBound == 0)
+                    return null;
 
                 // Example: health 100 at level 1 and 200 at level 5 give level 3 a ratio of 0.5,
                 // so health 150.
