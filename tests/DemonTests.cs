@@ -13,10 +13,13 @@ public class DemonTests {
         player.LevelUp();
         Assert.Equal(1, Match.Count("Altar Flame(Clone)"));
 
+        // Level 50 lies between the stored 10 and 100: the demon takes that level's health.
+        player.LevelUp(46);
+        Assert.Equal(1, Match.Count("Altar Flame(Clone)"));
         player.transform.position = Vector3.zero;
         Engine.Frame();
         PlayerMainComponent demon = Match.Player(0);
-        Assert.Equal(("Demon(Clone)", true, 4), (demon.gameObject.name, demon.IsDemon, demon.Level));
+        Assert.Equal(("Demon(Clone)", true, 50, player.Health), (demon.gameObject.name, demon.IsDemon, demon.Level, demon.Health));
         Assert.Equal("red", demon.GetComponentInChildren<SkinnedMeshRenderer>().material.name);
         Assert.Equal(new[] { "Player(Clone)", "Player(Clone)", "Player(Clone)", "Demon(Clone)" }, Match.CameraTargets.ConvertAll(t => t.gameObject.name));
         Assert.False(player);

@@ -40,6 +40,15 @@ namespace GGJ2018 {
                 return levelSettings.Length;
             }
         }
+
+        /// <summary>
+        /// The highest stored LevelId.
+        /// </summary>
+        public int LastLevelId {
+            get {
+                return levelSettings[levelSettings.Length - 1].LevelId;
+            }
+        }
     }
 
     [System.Serializable]

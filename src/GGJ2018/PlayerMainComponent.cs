@@ -162,9 +162,9 @@ namespace GGJ2018
             this.isDemon = isDemon;
             playerId = pmc.playerId;
             level = pmc.level;
-            if (level > levelSettings.Length)
+            if (level > levelSettings.LastLevelId)
             {
-                health = levelSettings[levelSettings.Length - 1].InitialHealth;
+                health = levelSettings[levelSettings.LastLevelId].InitialHealth;
             }
             else
             {
