@@ -80,6 +80,10 @@ public class MatchTests {
         Assert.Equal("Dance", Match.Animation(Match.Player(3)));
         Assert.Equal("Victory Music", music.clip.name);
 
+        // StartGame on the end screen starts no second match: the winner and three bodies stay.
+        Match.Tap(0, "StartGame");
+        Assert.Equal((false, 4), (MatchScene.Stats.activeSelf, Match.Count("Player(Clone)")));
+
         Engine.Run(7.9f);
         Assert.Equal(0.2f, music.volume, 3);
         Assert.True(MatchScene.End.activeSelf);

@@ -27,6 +27,7 @@ namespace GGJ2018 {
         
         // Game state
         private bool gameIsRunning;
+        private bool gameIsOver;
 
         // Audio
         private AudioSource audioSource;
@@ -108,8 +109,8 @@ namespace GGJ2018 {
         // Update is called once per frame
         public void Update () {
             // Player 0's StartGame button starts the match, and once the match is running the same
-            // button toggles pause.
-            if (player0.GetButtonDown("StartGame") && !gameIsRunning) {
+            // button toggles pause; after a win it does nothing until the reload.
+            if (player0.GetButtonDown("StartGame") && !gameIsRunning && !gameIsOver) {
                 overlayUI.ShowTitle(false);
                 overlayUI.ShowPlayerStats(true);
                 StartGame();
@@ -140,6 +141,7 @@ namespace GGJ2018 {
                 // Cleared first so that this block, and any respawn whose timer ends later, stops
                 // running for the rest of the match.
                 gameIsRunning = false;
+                gameIsOver = true;
                 overlayUI.ShowPlayerStats(false);
                 overlayUI.ShowEndGamePanel(winnerId);
 
