@@ -25,6 +25,13 @@ public class PlayerTests {
         Vector3 before = player.transform.position;
         Match.Tap(0, "Dodge");
         Assert.Equal(before + new Vector3(3f, 0f, 0f), player.transform.position);
+
+        // Killed in the frame after a dodge, the player dodges once and not again.
+        pad.Press("Dodge");
+        Engine.Frame();
+        player.HandleHit(1000);
+        Engine.Run(1f);
+        Assert.Equal(before.x + 6f, player.transform.position.x, 3);
     }
 
     [Fact]

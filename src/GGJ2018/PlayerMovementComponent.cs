@@ -67,10 +67,11 @@ namespace GGJ2018 {
         }
 
         /// <summary>
-        /// Input fields keep their last values while the game is stopped or the player is dead, so
-        /// a dodge flag read before that can persist.
+        /// Stick fields keep their last values while the game is stopped or the player is dead; the
+        /// dodge flag is cleared, so a dodge read before that does not repeat.
         /// </summary>
         private void UpdateInput() {
+            this.dodge = false;
             if (!GameManager.Instance.GameIsRunning) {
 
                 return;
