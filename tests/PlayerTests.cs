@@ -64,10 +64,15 @@ public class PlayerTests {
         }
         Assert.Equal(65, victim.Health);
 
-        // Out of the swing and back in while it lasts: no second hit.
-        victim.transform.position += new Vector3(5f, 0f, 0f);
+        // The blow flings the victim ahead for one physics step: 100 / 60 units.
+        Vector3 hitAt = victim.transform.position;
         Engine.Frame();
-        victim.transform.position -= new Vector3(5f, 0f, 0f);
+        Assert.Equal(hitAt.x + 100f / 60f, victim.transform.position.x, 3);
+
+        // Out of the swing and back in while it lasts: no second hit.
+        victim.transform.position = hitAt + new Vector3(5f, 0f, 0f);
+        Engine.Frame();
+        victim.transform.position = hitAt;
         Engine.Run(0.2f);
         Assert.Equal(65, victim.Health);
     }

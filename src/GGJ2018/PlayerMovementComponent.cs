@@ -3,8 +3,8 @@ using UnityEngine;
 namespace GGJ2018 {
 
     /// <summary>
-    /// Velocity is written directly every frame, so external forces only last until the next Update
-    /// overwrites them.
+    /// Velocity is written directly every frame, except in the Update after a push, so a push
+    /// lasts one physics step.
     /// </summary>
     [RequireComponent(typeof(Rigidbody))]
     public class PlayerMovementComponent : MonoBehaviour {
@@ -39,6 +39,7 @@ namespace GGJ2018 {
         private Vector3 movement;
         private Vector3 lookDirection;
         private bool isAiming;
+        private bool isPushed;
         public bool IsAiming { get { return this.isAiming; }  }
 
         void Start() {
@@ -131,10 +132,13 @@ namespace GGJ2018 {
             else {
                 UpdateMovementAndLookDirection();
 
-                this.rb.velocity = this.movement * this.speed;
-                // A constant downward push of 2 units per second keeps the body pressed to the
-                // ground, since the velocity write replaces gravity's accumulation.
-                this.rb.velocity += Vector3.down * 2;
+                if (!this.isPushed) {
+                    this.rb.velocity = this.movement * this.speed;
+                    // A constant downward push of 2 units per second keeps the body pressed to the
+                    // ground, since the velocity write replaces gravity's accumulation.
+                    this.rb.velocity += Vector3.down * 2;
+                }
+                this.isPushed = false;
 
                 Quaternion rotOld = this.transform.rotation;
                 this.transform.LookAt(this.transform.position + this.lookDirection, this.transform.up);
@@ -184,6 +188,7 @@ namespace GGJ2018 {
         public void PushPlayer(Vector3 forceToApply)
         {
             rb.AddForce(forceToApply, ForceMode.Impulse);
+            isPushed = true;
         }
     }
 }
