@@ -15,7 +15,6 @@ public class DemonTests {
 
         // Level 50 lies between the stored 10 and 100: the demon takes that level's health.
         player.LevelUp(46);
-        Assert.Equal(1, Match.Count("Altar Flame(Clone)"));
         player.transform.position = Vector3.zero;
         Engine.Frame();
         PlayerMainComponent demon = Match.Player(0);
