@@ -62,16 +62,16 @@ namespace GGJ2018 {
         // Interpolates a setting between two known levels
         public LevelSetting(LevelSetting lowerBound, LevelSetting upperBound, int id) {
             // The two LevelIds must differ, since interval is the divisor.
-            float interval = (float)(upperBound.levelId - lowerBound.levelId);
-            float ratio = ((float)(id - lowerBound.levelId)) / interval;
+            float interval = upperBound.levelId - lowerBound.levelId;
+            float ratio = (id - lowerBound.levelId) / interval;
 
             levelId = id;
             // The cast truncates toward zero. Health from 100 to 105 over levels 1 to 5 gives
             // level 2 a raise of 1.25, so 101.
-            initialHealth = (int)(((float)(upperBound.initialHealth - lowerBound.initialHealth)) * ratio) + lowerBound.initialHealth;
-            meleeAttackDamage = (int)(((float)(upperBound.meleeAttackDamage - lowerBound.meleeAttackDamage)) * ratio) + lowerBound.meleeAttackDamage;
-            rangeAttackDamage = (int)(((float)(upperBound.rangeAttackDamage - lowerBound.rangeAttackDamage)) * ratio) + lowerBound.rangeAttackDamage;
-            respawnTime = (int)(((float)(upperBound.respawnTime - lowerBound.respawnTime)) * ratio) + lowerBound.respawnTime;
+            initialHealth = (int)((upperBound.initialHealth - lowerBound.initialHealth) * ratio) + lowerBound.initialHealth;
+            meleeAttackDamage = (int)((upperBound.meleeAttackDamage - lowerBound.meleeAttackDamage) * ratio) + lowerBound.meleeAttackDamage;
+            rangeAttackDamage = (int)((upperBound.rangeAttackDamage - lowerBound.rangeAttackDamage) * ratio) + lowerBound.rangeAttackDamage;
+            respawnTime = (int)((upperBound.respawnTime - lowerBound.respawnTime) * ratio) + lowerBound.respawnTime;
         }
 
         // Getters without setter
