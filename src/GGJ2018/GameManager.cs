@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
 using UnityEngine.SceneManagement;
-using GGJ2018;
 
 namespace GGJ2018 {
 
