@@ -22,7 +22,7 @@ namespace GGJ2018 {
             for (int i = 0; i < playerMainComponents.Length; i++) {
                 // Looks up the panel by PlayerId, not by array position, so players may be passed
                 // in any order.
-                var playerUI = this.transform.GetChild(playerMainComponents[i].PlayerId).transform.GetComponent<PlayerStatsUI>();
+                var playerUI = this.transform.GetChild(playerMainComponents[i].PlayerId).GetComponent<PlayerStatsUI>();
                 playerUI.UpdateStats(playerMainComponents[i], playerColors[playerMainComponents[i].PlayerId]);
             }
         }
